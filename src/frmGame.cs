@@ -354,6 +354,7 @@ namespace Eggs
                 life[0] = Texture.LoadStream(a.GetManifestResourceStream("Eggs.Images.life1.png"), true);
                 life[1] = Texture.LoadStream(a.GetManifestResourceStream("Eggs.Images.life2.png"), true);
                 life[2] = Texture.LoadStream(a.GetManifestResourceStream("Eggs.Images.life3.png"), true);
+                Texture.eggCrack = Texture.LoadStream(a.GetManifestResourceStream("Eggs.Images.eggCrack.png"), true);
             }
             catch (Exception e)
             {
@@ -626,8 +627,7 @@ namespace Eggs
         }
 
         /// <summary>
-        /// Switches between 700 and 650 ms per move tick, but only before a game starts;
-        /// btnStart_Click still resets it to 700.
+        /// Switches between 700 and 650 ms per move tick, but only before a game starts.
         /// </summary>
         private void btnSpeed_Click(object sender, EventArgs e)
         {
@@ -673,15 +673,13 @@ namespace Eggs
                 livesLost = 0;
                 points = 0;
                 eggDrop = null;
-                // eggLocations is not cleared here, so chutes still marked from a previous game
-                // stay taken.
+                Array.Clear(eggLocations, 0, eggLocations.Length);
                 EggList = new List<Egg>();
                 bunnyShow = new TimeSpan(0, 0, 0, 0, r.Next(800, 10000));
                 showBunny = DateTime.Now.Add(bunnyShow);
                 bunnyStay = new TimeSpan(0, 0, 0, 0, r.Next(1000, 4000));
                 hideBunny = DateTime.Now.Add(bunnyStay);
                 maxEggsPerGame = 1;
-                tmrMove.Interval = 700;
                 tmrDraw.Enabled = true;
                 tmrMove.Enabled = true;
             }
@@ -798,6 +796,7 @@ namespace Eggs
             // Removal runs from the highest index down so the earlier indices stay valid.
             for (int j = DeleteList.Count - 1; j >= 0; j--)
             {
+                eggLocations[(int)EggList[DeleteList[j]].eggPos] = default(Point);
                 EggList.RemoveAt(DeleteList[j]);
             }
             DeleteList.Clear();

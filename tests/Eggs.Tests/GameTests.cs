@@ -37,7 +37,7 @@ namespace Eggs.Tests
             });
             thread.IsBackground = true;
             thread.Start();
-            Assert.True(thread.Join(60000), "the game hung");
+            Assert.True(thread.Join(15000), "the game hung");
             if (error != null)
                 ExceptionDispatchInfo.Capture(error).Throw();
         }
@@ -87,6 +87,16 @@ namespace Eggs.Tests
             Tick(f);
             for (int i = 0; i < 4; i++)
                 if (i != (int)pos) frmGame.eggLocations[i] = Point.Empty;
+        }
+
+        /// <summary>
+        /// Lets an egg of the upper left chute break, the catcher standing in that chute.
+        /// </summary>
+        static void Miss(frmGame f)
+        {
+            Click(f, "btnLU");
+            TickWithEggIn(f, Pos.UpLeft);
+            TickWithEggIn(f, Pos.UpLeft);
         }
 
         /// <summary>
@@ -189,9 +199,7 @@ namespace Eggs.Tests
             Play(f =>
             {
                 Start(f);
-                Click(f, "btnLU");
-                TickWithEggIn(f, Pos.UpLeft);
-                TickWithEggIn(f, Pos.UpLeft);
+                Miss(f);
                 Assert.Equal(1, Get<double>(f, "livesLost"));
                 EggDrop drop = Get<EggDrop>(f, "eggDrop");
                 Assert.Equal(Pos.DownLeft, drop.eggPos);
@@ -225,9 +233,7 @@ namespace Eggs.Tests
                 Assert.True(Running(f, "tmrMove"));
                 Assert.False(Running(f, "tmrEggDrop"));
 
-                Click(f, "btnLU");
-                TickWithEggIn(f, Pos.UpLeft);
-                TickWithEggIn(f, Pos.UpLeft);
+                Miss(f);
                 Click(f, "btnPause");
                 Assert.False(Running(f, "tmrMove"));
                 Assert.False(Running(f, "tmrEggDrop"));
@@ -282,10 +288,11 @@ namespace Eggs.Tests
                 Handle(f, "frmGame_Activated");
                 Assert.False(Running(f, "tmrMove"));
                 Start(f);
+                Miss(f);
                 Handle(f, "frmGame_Deactivate");
                 Assert.False(Running(f, "tmrMove") || Running(f, "tmrDraw") || Running(f, "tmrEggDrop"));
                 Handle(f, "frmGame_Activated");
-                Assert.True(Running(f, "tmrMove") && Running(f, "tmrDraw"));
+                Assert.True(Running(f, "tmrMove") && Running(f, "tmrDraw") && Running(f, "tmrEggDrop"));
             });
         }
 
@@ -344,10 +351,8 @@ namespace Eggs.Tests
             Play(f =>
             {
                 Start(f);
-                Click(f, "btnLU");
-                TickWithEggIn(f, Pos.UpLeft);
                 Set(f, "bunny", true);
-                TickWithEggIn(f, Pos.UpLeft);
+                Miss(f);
                 Assert.Equal(0.5, Get<double>(f, "livesLost"));
             });
         }
@@ -409,9 +414,7 @@ namespace Eggs.Tests
             Play(f =>
             {
                 Start(f);
-                Click(f, "btnLU");
-                TickWithEggIn(f, Pos.UpLeft);
-                TickWithEggIn(f, Pos.UpLeft);
+                Miss(f);
                 for (int tick = 2; tick <= 6; tick++)
                 {
                     Assert.False(Get<bool>(f, "lifeSolid"));

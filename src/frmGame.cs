@@ -158,11 +158,13 @@ namespace Eggs
             if (Bounds.Width == 480 && Bounds.Height == 800)//hemapocket
             {
                 // The buttons are scaled 1.5x and shifted only on a 96-DPI 480x800 screen.
-                if (this.CreateGraphics().DpiX == 96)
+                Graphics graphics = this.CreateGraphics();
+                if (graphics.DpiX == 96)
                 {
                     size = new SizeF(1.5f, 1.5f);
                     vOffset = 50;
                 }
+                graphics.Dispose();
                 glhOffset = 0.75f;
                 screenWidth = 7.5f;
                 hOffset = 90;
@@ -426,6 +428,7 @@ namespace Eggs
             #endregion
 
             #region Draw Points
+            gl.PushMatrix();
             #region Live Drawing
             // The truncation means a half life lost while the bunny shows keeps the previous icon
             // count until the next whole life.
@@ -477,7 +480,6 @@ namespace Eggs
                     break;
             }
             #endregion
-            // This pop has no matching push in this method.
             gl.PopMatrix();
 
             if (bunny)
@@ -651,10 +653,13 @@ namespace Eggs
         }
 
         /// <summary>
-        /// Pause toggles only tmrMove; the drop animation follows it only when a drop exists.
+        /// During a game, Pause toggles only tmrMove; the drop animation follows it only when a
+        /// drop exists.
         /// </summary>
         private void btnPause_Click(object sender, EventArgs e)
         {
+            if (!gameStarted)
+                return;
             tmrMove.Enabled = !tmrMove.Enabled;
             if (eggDrop != null)
             {
@@ -666,19 +671,19 @@ namespace Eggs
         {
             if (!gameStarted)
             {
-                // The bunny is first shown 0.8 to 10 s after start, and its hide time is counted
-                // from now too, 1 to 4 s away.
+                // The bunny is first shown 0.8 to 10 s after start, and stays 1 to 4 s.
                 Random r = new Random();
                 gameStarted = true;
                 livesLost = 0;
                 points = 0;
                 eggDrop = null;
+                tmrEggDrop.Enabled = false;
                 Array.Clear(eggLocations, 0, eggLocations.Length);
                 EggList = new List<Egg>();
                 bunnyShow = new TimeSpan(0, 0, 0, 0, r.Next(800, 10000));
                 showBunny = DateTime.Now.Add(bunnyShow);
                 bunnyStay = new TimeSpan(0, 0, 0, 0, r.Next(1000, 4000));
-                hideBunny = DateTime.Now.Add(bunnyStay);
+                hideBunny = showBunny.Add(bunnyStay);
                 maxEggsPerGame = 1;
                 tmrDraw.Enabled = true;
                 tmrMove.Enabled = true;
@@ -844,8 +849,7 @@ namespace Eggs
                         maxEggsPerGame = 3;
                 }
 
-                // Both times are checked on every tick, so the bunny may be hidden before it has
-                // been shown.
+                // The bunny shows from showBunny to hideBunny; hiding it schedules the next showing.
                 if (DateTime.Now >= showBunny)
                 {
                     bunny = true;
@@ -861,7 +865,7 @@ namespace Eggs
                     showBunny = DateTime.Now.Add(bunnyShow);
 
                     bunnyStay = new TimeSpan(0, 0, 0, 0, rand.Next(1000, 4000));
-                    hideBunny = DateTime.Now.Add(bunnyStay);
+                    hideBunny = showBunny.Add(bunnyStay);
                 }
 
                 if (EggList.Count < maxEggsPerGame)

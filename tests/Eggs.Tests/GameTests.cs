@@ -218,6 +218,11 @@ namespace Eggs.Tests
                 }
                 Assert.Equal(3, Get<double>(f, "livesLost"));
                 Assert.False(Running(f, "tmrMove"));
+
+                // Start again while the last drop is still shown.
+                Assert.True(Running(f, "tmrEggDrop"));
+                Click(f, "btnStart");
+                if (Running(f, "tmrEggDrop")) Handle(f, "tmrEggDrop_Tick");
             });
         }
 
